@@ -1,5 +1,5 @@
 /*
- * Breaks any breakable Spike that enters this trigger, and collects any PowerUp Item that enters
+ * Breaks any breakable Spike that enters this trigger, and collects any laser attachment Item that enters
  * it as though it had been picked up.
  */
 using UnityEngine;
@@ -27,7 +27,7 @@ public class BombMainWave : MonoBehaviour {
 		Item itemSc = other.GetComponent<Item>();
 		if(itemSc != null)
 		{
-			if(itemSc.item == Item.ItemType.PowerUp)
+			if(itemSc.item == Item.ITEM.LAZER_ATTACHMENT)
 				itemSc.Gotten();
 		}
 	}

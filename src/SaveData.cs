@@ -145,7 +145,7 @@ public class SaveData
 
         while (stageList.Count < scenesObject.sceneInfos.Length)
         {
-            Stage stage = new Stage(stageList.Count + 1, false, 30 * 60);
+            Stage stage = new Stage(stageList.Count, false, 30 * 60);
             stageList.Add(stage);
         }
     }

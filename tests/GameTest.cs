@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts each test afresh: a new engine, the game's statics as at launch, the console captured
+/// and persistentDataPath pointed at a new temporary folder.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	protected readonly StringWriter log = new StringWriter();
+	readonly TextWriter console = Console.Out;
+	static readonly (FieldInfo, object)[] launchValues = typeof(Player).Assembly.GetTypes()
+		.Where(t => !t.IsGenericTypeDefinition && !t.IsDefined(typeof(CompilerGeneratedAttribute)))
+		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+		.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToArray();
+
+	protected GameTest()
+	{
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataDir);
+		Engine.Reset();
+		foreach (var (field, value) in launchValues) field.SetValue(null, value);
+		Console.SetOut(log);
+	}
+
+	public void Dispose()
+	{
+		Console.SetOut(console);
+		if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
+	}
+
+	protected static T Add<T>(string name) where T : Component => new GameObject(name).AddComponent<T>();
+}
