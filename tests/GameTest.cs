@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -32,8 +33,31 @@ public abstract class GameTest : IDisposable
 	public void Dispose()
 	{
 		Console.SetOut(console);
+		Assert.Empty(Engine.Errors);
 		if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
 	}
 
 	protected static T Add<T>(string name) where T : Component => new GameObject(name).AddComponent<T>();
+
+	/// <summary>Registers the example's scenes, loads one and runs the frame that starts it.</summary>
+	protected static void StartAt(string scene)
+	{
+		Scenes.Register();
+		Application.LoadLevel(scene);
+		Engine.Step();
+		Engine.Step();
+	}
+
+	/// <summary>A UI button: SendMessage to the named active object, then a frame.</summary>
+	protected static void Click(string name, string method, object arg = null)
+	{
+		GameObject go = GameObject.Find(name);
+		Assert.True(go != null, "no active " + name);
+		if (arg == null) go.SendMessage(method); else go.SendMessage(method, arg);
+		Engine.Step();
+	}
+
+	protected static T The<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+	protected static string TextOf(string name) => GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text;
+	protected static bool Active(string name) => GameObject.Find(name) != null;
 }
