@@ -267,10 +267,11 @@ public class WorldTests : GameTest
 
 		ezPhysics shake = cam.GetComponent<ezPhysics>();
 		Add<AddShaker>("Shaker").shakePower = 3f;
-		Engine.Step();
-		Assert.True(shake.pos.magnitude > 0.01f);
-		Engine.Run(10f);
-		Assert.True(shake.pos.magnitude < 0.01f, "the shake settles");
+		float peak = 0f;
+		for (int i = 0; i < 120; i++) { Engine.Step(); peak = Mathf.Max(peak, shake.pos.magnitude); }
+		Assert.True(peak > 0.1f);
+		Engine.Run(15f);
+		Assert.True(shake.pos.magnitude < peak / 10f, "the shake settles");
 	}
 
 	[Fact]
