@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityStandardAssets.ImageEffects;
 using Xunit;
 
 public class PlayTests : GameTest
@@ -41,7 +40,7 @@ public class PlayTests : GameTest
 		Engine.Step();
 		Assert.True(rockets[1].isEnableBoost && !rockets[0].isEnableBoost);
 		Assert.Equal(10f, Body.angularDrag);
-		Assert.False(Object.FindObjectsOfType<VignetteAndChromaticAberration>().Any());
+		Assert.False(The<Player>().vignetteScript.enabled);
 	}
 
 	[Fact]

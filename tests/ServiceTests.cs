@@ -138,6 +138,32 @@ public class ServiceTests : GameTest
 	}
 
 	[Fact]
+	public void WithoutTheSceneListTheScreenNameAndTheNextLevelServe()
+	{
+		string list = Path.Combine(Application.dataPath, "Resources", "SceneInfos.json");
+		File.Move(list, list + ".off");
+		try
+		{
+			Engine.AddScene("Bonus", () =>
+			{
+				GoogleAnalyticsCtrl screen = Add<GoogleAnalyticsCtrl>("GoogleAnalyticsCtrl");
+				screen.screenType = GoogleAnalyticsCtrl.SCREEN.STAGE;
+				screen.screenName = "BonusScreen";
+				Add<GameParamSetter>("GameParamSetter").nextLevel = "Last";
+			});
+			Engine.AddScene("Last", () => { });
+			Application.LoadLevel("Bonus");
+			Engine.Step();
+			Engine.Step();
+			Assert.Contains("Analytics: BonusScreen", log.ToString());
+			GameParam.GoNextScene();
+			Engine.Step();
+			Assert.Equal("Last", Application.loadedLevelName);
+		}
+		finally { File.Move(list + ".off", list); }
+	}
+
+	[Fact]
 	public void J23_TheModelBlinksBreathesAndTurnsTowardTheHeldMouse()
 	{
 		StartAt("Menu");

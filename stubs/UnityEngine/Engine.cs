@@ -94,7 +94,7 @@ namespace UnityEngine
 		{
 			if (type == typeof(GameObject)) return Scene().Where(g => g.activeInHierarchy);
 			return Scene().Where(g => g.activeInHierarchy)
-				.SelectMany(g => g.components.Where(c => !c.destroyed && type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)));
+				.SelectMany(g => g.components.Where(c => !c.destroyed && type.IsInstanceOfType(c)));
 		}
 
 		internal static void ComponentAdded(Component c)
