@@ -148,6 +148,8 @@ public static class Scenes
 		SimpleModel model = Add<SimpleModel>("SimpleModel", null, 3f, -3f);
 		model.mocFile = new TextAsset(new byte[0]) { name = "model.moc" };
 		model.textureFiles = new[] { new Texture2D(1, 1) };
+		model.physicsFile = new TextAsset(new byte[0]) { name = "model.physics" };
+		model.emoFile = new TextAsset(new byte[0]) { name = "idle.mtn" };
 		Add<AllStageCapture>("AllStageCapture");
 	}
 
@@ -235,7 +237,7 @@ public static class Scenes
 		changer.controlButtonsScript = controls;
 		changer.lRBoostSpriteSetterScripts = setters;
 		changer.inGameMenuMaster = Inactive("InGameMenuMaster", menuRoot.transform);
-		RetryButton menuButtons = changer.inGameMenuMaster.AddComponent<RetryButton>();
+		RetryButton menuButtons = menuRoot.AddComponent<RetryButton>();
 		escReturn esc = menuRoot.AddComponent<escReturn>();
 		esc.returnMode = escReturn.RETURN_MODE.INGAME;
 		esc.fader = fader;

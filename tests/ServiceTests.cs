@@ -185,9 +185,10 @@ public class ServiceTests : GameTest
 		Assert.True(model.drawCount >= 240 && model.updateCount == model.drawCount);
 		Assert.Equal(0f, model.getParamFloat("PARAM_ANGLE_Y"));
 
-		Engine.MouseDown(Screen.width * 0.75f, Screen.height * 0.5f);
+		Engine.MouseDown(Screen.width * 0.75f, Screen.height * 0.75f);
 		Engine.Run(1f);
 		Assert.Equal(15f, model.getParamFloat("PARAM_ANGLE_Y"), 2);
+		Assert.True(model.getParamFloat("PARAM_HAIR_FRONT") != 0f, "physics swings the hair after the head");
 		Engine.MouseUp();
 		Engine.Run(1f);
 		Assert.Equal(0f, model.getParamFloat("PARAM_ANGLE_Y"), 2);
