@@ -37,7 +37,8 @@ public abstract class GameTest : IDisposable
 		if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
 	}
 
-	protected static T Add<T>(string name) where T : Component => new GameObject(name).AddComponent<T>();
+	protected static T Add<T>(string name) where T : Component => Scenes.Add<T>(name);
+	protected static GameObject Named(string name) => UnityEngine.Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name);
 
 	/// <summary>Registers the example's scenes, loads one and runs the frame that starts it.</summary>
 	protected static void StartAt(string scene)

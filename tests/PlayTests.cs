@@ -6,7 +6,6 @@ using Xunit;
 public class PlayTests : GameTest
 {
 	static Rigidbody2D Body => GameObject.FindGameObjectWithTag("Player").GetComponent<Rigidbody2D>();
-	static GameObject Named(string name) => Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name);
 
 	[Fact]
 	public void J7_HeldKeysAndGuiButtonsBoostTheRocketAndTheHudFollows()

@@ -7,7 +7,6 @@ public class WorldTests : GameTest
 {
 	static Player player => Object.FindObjectOfType<Player>();
 	static Rigidbody2D Body => player.GetComponent<Rigidbody2D>();
-	static GameObject Named(string name) => Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name);
 	static CircleCollider2D Circle(Component c, float r, bool trigger) => Scenes.Circle(c.gameObject, r, trigger);
 
 	/// <summary>A stage with the rocket held still at the origin.</summary>

@@ -10,9 +10,6 @@ namespace GoogleMobileAds.Api
 {
 	public class AdSize
 	{
-		public int Width { get; }
-		public int Height { get; }
-		public AdSize(int width, int height) { Width = width; Height = height; }
 	}
 
 	public class AdRequest
@@ -26,14 +23,9 @@ namespace GoogleMobileAds.Api
 	public class InterstitialAd
 	{
 		bool loaded;
-		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<EventArgs> OnAdClosed;
 		public InterstitialAd(string adUnitId) { }
-		public void LoadAd(AdRequest request)
-		{
-			loaded = true;
-			OnAdLoaded?.Invoke(this, EventArgs.Empty);
-		}
+		public void LoadAd(AdRequest request) => loaded = true;
 		public bool IsLoaded() => loaded;
 		public void Show()
 		{

@@ -32,7 +32,6 @@ namespace JsonFx.Json
 	[AttributeUsage(AttributeTargets.All)]
 	public class JsonNameAttribute : Attribute
 	{
-		public string Name { get; }
-		public JsonNameAttribute(string name) { Name = name; }
+		public JsonNameAttribute(string name) { }
 	}
 }

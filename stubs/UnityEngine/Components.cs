@@ -64,9 +64,6 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool enableEmission = true;
-		public bool isPlaying = true;
-		public void Play() => isPlaying = true;
-		public void Stop() => isPlaying = false;
 	}
 
 	public class Animator : Behaviour
@@ -89,7 +86,6 @@ namespace UnityEngine
 			}
 		}
 		public void ResetTrigger(string name) => triggers.Remove(name);
-		public bool GetTrigger(string name) => triggers.Contains(name);
 		public void StartPlayback() => isPlayback = true;
 		public void StopPlayback() => isPlayback = false;
 	}
@@ -103,11 +99,10 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public int samples { get; private set; }
-		public int channels { get; private set; }
 		public int frequency { get; private set; }
 		public float length => (float)samples / frequency;
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-			new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+			new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
 	}
 
 	/// <summary>Plays its clip for the clip's length on the engine's unscaled clock.</summary>
@@ -133,7 +128,6 @@ namespace UnityEngine
 	{
 		static List<Camera> all = new List<Camera>();
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public RenderTexture targetTexture;
@@ -175,7 +169,6 @@ namespace UnityEngine
 			this.width = width; this.height = height;
 			pixels = new Color[width * height];
 		}
-		public Color GetPixel(int x, int y) => pixels[y * width + x];
 		/// <summary>Copies from RenderTexture.active; the rectangle starts at the bottom-left corner.</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
 		{

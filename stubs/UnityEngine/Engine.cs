@@ -50,7 +50,6 @@ namespace UnityEngine
 
 		// ---- scenes ----
 		public static void AddScene(string name, Action build) => scenes.Add((name, build));
-		public static int SceneCount => scenes.Count;
 		internal static bool RequestLevel(int index)
 		{
 			if (index < 0 || index >= scenes.Count) return false;
@@ -153,7 +152,7 @@ namespace UnityEngine
 		internal static Object Clone(Object original, Vector3? position = null, Quaternion? rotation = null)
 		{
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-			if (source == null) return original is Material m ? new Material(m) : original;
+			if (source == null) return original;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			deferDepth++;
 			GameObject copy;
@@ -325,10 +324,9 @@ namespace UnityEngine
 
 		// ---- Invoke, timers and coroutines ----
 		internal static void Invoke(MonoBehaviour mb, string method, float time) => timers.Add(new Timer { target = mb, method = method, due = Time.time + time });
-		internal static void CancelInvoke(MonoBehaviour mb) => timers.RemoveAll(t => t.target == mb);
 		internal static void SendLater(GameObject go, string method, float delay) => timers.Add(new Timer { target = go, method = method, due = Time.time + delay });
 		/// <summary>Runs an action of a stand-in (an ad closing, say) at a later frame's timer phase.</summary>
-		public static void Later(Action action, float delay = 0f) => timers.Add(new Timer { target = action, due = Time.realtimeSinceStartup + delay, scaled = false });
+		public static void Later(Action action) => timers.Add(new Timer { target = action, due = Time.realtimeSinceStartup, scaled = false });
 		public static void AddAnimationEvent(Animator animator, string trigger, string method, float delay) => animator.events.Add((trigger, method, delay));
 
 		static void RunTimers()
@@ -386,7 +384,6 @@ namespace UnityEngine
 					null => !endOfFrame,
 					float due => !endOfFrame && Time.time >= due,
 					WaitForEndOfFrame _ => endOfFrame,
-					Coroutine other => !endOfFrame && other.done,
 					_ => !endOfFrame,
 				};
 				if (!ready) continue;

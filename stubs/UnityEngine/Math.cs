@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static Vector2 zero => new Vector2(0f, 0f);
 		public static Vector2 one => new Vector2(1f, 1f);
 		public static Vector2 up => new Vector2(0f, 1f);
-		public static Vector2 right => new Vector2(1f, 0f);
 		public float sqrMagnitude => x * x + y * y;
 		public float magnitude => (float)Math.Sqrt(sqrMagnitude);
 		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
@@ -115,7 +114,6 @@ namespace UnityEngine
 			Num.Matrix4x4 m = new Num.Matrix4x4(r.x, r.y, r.z, 0, u.x, u.y, u.z, 0, f.x, f.y, f.z, 0, 0, 0, 0, 1);
 			return From(Num.Quaternion.CreateFromRotationMatrix(m));
 		}
-		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 		public Vector3 eulerAngles
 		{
 			get
@@ -136,13 +134,11 @@ namespace UnityEngine
 		// Held as System.Numerics row-vector matrix; Unity's A * B applies B first.
 		internal Num.Matrix4x4 m;
 		Matrix4x4(Num.Matrix4x4 m) { this.m = m; }
-		public static Matrix4x4 identity => new Matrix4x4(Num.Matrix4x4.Identity);
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) =>
 			new Matrix4x4(Num.Matrix4x4.CreateScale(s.N) * Num.Matrix4x4.CreateFromQuaternion(new Num.Quaternion(q.x, q.y, q.z, q.w)) * Num.Matrix4x4.CreateTranslation(pos.N));
 		public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar) =>
 			new Matrix4x4(Num.Matrix4x4.CreateOrthographicOffCenter(left, right, bottom, top, zNear, zFar));
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b) => new Matrix4x4(b.m * a.m);
-		public Vector3 MultiplyPoint(Vector3 p) => Vector3.From(Num.Vector3.Transform(p.N, m));
 	}
 
 	public struct Color
@@ -152,7 +148,6 @@ namespace UnityEngine
 		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 		public static Color black => new Color(0f, 0f, 0f, 1f);
 		public static Color white => new Color(1f, 1f, 1f, 1f);
-		public static Color clear => new Color(0f, 0f, 0f, 0f);
 		public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
 		public static bool operator !=(Color x, Color y) => !(x == y);
 		public override bool Equals(object o) => o is Color c && this == c;
@@ -164,9 +159,7 @@ namespace UnityEngine
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public float xMin { get => x; set { width += x - value; x = value; } }
 		public float yMin { get => y; set { height += y - value; y = value; } }
-		public float xMax { get => x + width; set => width = value - x; }
 		public float yMax { get => y + height; set => height = value - y; }
 	}
 
@@ -179,11 +172,9 @@ namespace UnityEngine
 		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Max(float a, float b) => Math.Max(a, b);
 		public static float Min(float a, float b) => Math.Min(a, b);
-		public static float Abs(float v) => Math.Abs(v);
 		public static float Floor(float v) => (float)Math.Floor(v);
 		public static float Sin(float v) => (float)Math.Sin(v);
 		public static float Cos(float v) => (float)Math.Cos(v);
-		public static float Sqrt(float v) => (float)Math.Sqrt(v);
 	}
 
 	public static class Random

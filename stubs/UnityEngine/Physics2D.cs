@@ -24,7 +24,6 @@ namespace UnityEngine
 		[NonSerialized] float torque;
 
 		public Vector2 position => transform.position;
-		public float rotation => transform.rotation.eulerAngles.z;
 		// Moment of inertia of a disc of the attached circle's radius, as Box2D computes it.
 		float inertia
 		{
@@ -39,17 +38,13 @@ namespace UnityEngine
 		{
 			if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f;
 		}
-		public void AddForceAtPosition(Vector2 f, Vector2 at, ForceMode2D mode = ForceMode2D.Force)
+		public void AddForceAtPosition(Vector2 f, Vector2 at)
 		{
 			Vector2 r = at - position;
-			float t = r.x * f.y - r.y * f.x;
-			if (mode == ForceMode2D.Impulse) { velocity += f / mass; angularVelocity += t / inertia * Mathf.Rad2Deg; }
-			else { force += f; torque += t; }
+			force += f;
+			torque += r.x * f.y - r.y * f.x;
 		}
-		public void AddTorque(float t, ForceMode2D mode = ForceMode2D.Force)
-		{
-			if (mode == ForceMode2D.Impulse) angularVelocity += t / inertia * Mathf.Rad2Deg; else torque += t;
-		}
+		public void AddTorque(float t) => torque += t;
 		internal void Step(float dt)
 		{
 			if (!isKinematic)
@@ -86,19 +81,13 @@ namespace UnityEngine
 	{
 		public Vector2 point;
 		public Vector2 normal;
-		public Collider2D collider;
-		public Collider2D otherCollider;
 	}
 
 	public class Collision2D
 	{
 		public Collider2D collider;
-		public Collider2D otherCollider;
 		public ContactPoint2D[] contacts;
 		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
-		public Rigidbody2D rigidbody => collider.attachedRigidbody;
-		public Vector2 relativeVelocity;
 	}
 
 	public struct RaycastHit2D
@@ -106,10 +95,8 @@ namespace UnityEngine
 		public Vector2 point;
 		public Vector2 normal;
 		public float distance;
-		public float fraction;
 		public Collider2D collider;
 		public Transform transform => collider?.transform;
-		public Rigidbody2D rigidbody => collider?.attachedRigidbody;
 		public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
 	}
 
@@ -120,13 +107,11 @@ namespace UnityEngine
 		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 		static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 		public static int NameToLayer(string name) => string.IsNullOrEmpty(name) ? -1 : Array.IndexOf(builtIn, name);
-		public static string LayerToName(int layer) => layer >= 0 && layer < builtIn.Length ? builtIn[layer] : string.Empty;
 	}
 
 	public static class Physics2D
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int IgnoreRaycastLayer = 1 << 2;
 		public static Vector2 gravity = new Vector2(0f, -9.81f);
 		static HashSet<(CircleCollider2D, CircleCollider2D)> touching = new HashSet<(CircleCollider2D, CircleCollider2D)>();
 
@@ -167,12 +152,7 @@ namespace UnityEngine
 		{
 			Vector2 n = (self.center - other.center).normalized;
 			Vector2 point = other.center + n * other.worldRadius;
-			Vector2 v = (self.attachedRigidbody?.velocity ?? Vector2.zero) - (other.attachedRigidbody?.velocity ?? Vector2.zero);
-			return new Collision2D
-			{
-				collider = other, otherCollider = self, relativeVelocity = v,
-				contacts = new[] { new ContactPoint2D { point = point, normal = n, collider = other, otherCollider = self } },
-			};
+			return new Collision2D { collider = other, contacts = new[] { new ContactPoint2D { point = point, normal = n } } };
 		}
 		static void Send(GameObject go, string message, object arg)
 		{
@@ -184,12 +164,8 @@ namespace UnityEngine
 
 		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
 			Cast(origin, 0f, direction, distance, layerMask);
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-			RaycastAll(origin, direction, distance, layerMask).FirstOrDefault();
 		public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
 			Cast(origin, radius, direction, distance, layerMask).FirstOrDefault();
-		public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-			Cast(origin, radius, direction, distance, layerMask);
 		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers) =>
 			Colliders().Where(c => InMask(c, layerMask) && (point - c.center).magnitude <= c.worldRadius).ToArray<Collider2D>();
 
@@ -215,7 +191,7 @@ namespace UnityEngine
 				float t = -b - (float)Math.Sqrt(disc);
 				if (t < 0f || t > distance) continue;
 				Vector2 normal = (origin + d * t - c.center).normalized;
-				hits.Add((new RaycastHit2D { collider = c, normal = normal, point = c.center + normal * c.worldRadius, distance = t, fraction = float.IsInfinity(distance) ? 0f : t / distance }, t));
+				hits.Add((new RaycastHit2D { collider = c, normal = normal, point = c.center + normal * c.worldRadius, distance = t }, t));
 			}
 			return hits.OrderBy(h => h.order).Select(h => h.hit).ToArray();
 		}

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 		public static float time { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeSinceLevelLoad { get; internal set; }
 		public static int frameCount { get; private set; }
@@ -23,12 +22,11 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			scaledDelta = 0f; timeScale = 1f; fixedDeltaTime = 0.02f; time = 0f;
-			unscaledDeltaTime = 0f; realtimeSinceStartup = 0f; timeSinceLevelLoad = 0f; frameCount = 0;
+			realtimeSinceStartup = 0f; timeSinceLevelLoad = 0f; frameCount = 0;
 		}
 		internal static void BeginFrame(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
 			realtimeSinceStartup += dt;
 			scaledDelta = dt * timeScale;
 			time += scaledDelta;
@@ -54,19 +52,19 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		static HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
+		static HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		static bool mouseHeld, mousePressed, mouseReleased, mouseDownNow, mouseUpNow;
 		internal static List<Touch> touches = new List<Touch>();
 		public static Vector3 mousePosition { get; private set; }
 
 		internal static void Reset()
 		{
-			held.Clear(); pressed.Clear(); down.Clear(); up.Clear(); released.Clear(); touches.Clear();
+			held.Clear(); pressed.Clear(); down.Clear(); touches.Clear();
 			mouseHeld = mousePressed = mouseReleased = mouseDownNow = mouseUpNow = false;
 			mousePosition = Vector3.zero;
 		}
 		internal static void Press(KeyCode k) { if (held.Add(k)) pressed.Add(k); }
-		internal static void Release(KeyCode k) { if (held.Remove(k)) released.Add(k); }
+		internal static void Release(KeyCode k) => held.Remove(k);
 		internal static void Mouse(bool isDown, Vector3 position)
 		{
 			mousePosition = position;
@@ -77,21 +75,18 @@ namespace UnityEngine
 		internal static void BeginFrame()
 		{
 			down = new HashSet<KeyCode>(pressed); pressed.Clear();
-			up = new HashSet<KeyCode>(released); released.Clear();
 			mouseDownNow = mousePressed; mouseUpNow = mouseReleased;
 			mousePressed = mouseReleased = false;
 		}
-		internal static void EndFrame() { down.Clear(); up.Clear(); mouseDownNow = mouseUpNow = false; }
+		internal static void EndFrame() { down.Clear(); mouseDownNow = mouseUpNow = false; }
 
 		public static bool GetKey(KeyCode k) => held.Contains(k);
 		public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-		public static bool GetKeyUp(KeyCode k) => up.Contains(k);
 		public static bool anyKeyDown => down.Count > 0 || mouseDownNow;
 		public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
 		public static bool GetMouseButtonDown(int button) => button == 0 && mouseDownNow;
 		public static bool GetMouseButtonUp(int button) => button == 0 && mouseUpNow;
 		public static int touchCount => touches.Count;
-		public static Touch GetTouch(int index) => touches[index];
 	}
 
 	public enum SystemLanguage { Afrikaans, Arabic, Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Unknown = 42 }
@@ -164,7 +159,6 @@ namespace UnityEngine
 	{
 		public byte[] bytes { get; }
 		public TextAsset(byte[] bytes) { this.bytes = bytes; }
-		public string text => System.Text.Encoding.UTF8.GetString(bytes);
 	}
 
 	public class ResourceRequest
