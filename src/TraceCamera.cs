@@ -79,7 +79,7 @@ public class TraceCamera : MonoBehaviour {
 			}
 		}
 		
-		Vector3 posBase = Vector3.zero;
+		Vector3 posBase = transform.position;
 		if(isEnabledTrace && targetTrans){
 		
 			// Spring step: acceleration comes from the offset to the target, scaled by k and

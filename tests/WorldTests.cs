@@ -241,7 +241,9 @@ public class WorldTests : GameTest
 		Camera cam = Camera.main;
 		TraceCamera trace = The<TraceCamera>();
 		Assert.Equal(new Vector3(0f, 12f, -10f), trace.pos);
-		Engine.Run(1.5f);
+		Engine.Run(0.45f);
+		Assert.Equal(new Vector3(0f, 12f, -10f), trace.transform.position);
+		Engine.Run(1.05f);
 		Assert.True(trace.transform.position.y < 9f, "the spring follows the rocket from the goal");
 		Assert.Equal(50f / 360f * 720f / 1280f, cam.rect.yMin, 3);
 		Vector2 offset = The<bgScroller>().GetComponent<Renderer>().material.mainTextureOffset;
