@@ -20,6 +20,7 @@ public class Elevate : MonoBehaviour
 		pTime = startTime;
 		if (pos0 == null || pos1 == null) {
 			Object.Destroy (this.gameObject);
+			enabled = false;
 		}
 	}
 	

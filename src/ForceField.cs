@@ -1,8 +1,8 @@
 /*
  * Pulls the player toward this object's center while it stays in the trigger, with the pull weaker
  * at greater distance. It also doubles an attached rotator's speed while the player is inside.
- * OnTriggerStay2D raises a flag, and Update compares it with the previous frame's value to detect
- * entry and exit.
+ * OnTriggerStay2D raises a flag, and FixedUpdate compares it with the previous physics step's value
+ * to detect entry and exit.
  */
 using UnityEngine;
 
@@ -31,8 +31,8 @@ public class ForceField : MonoBehaviour {
 		}
 	}
 	
-	// Update is called once per frame
-	void Update () {
+	// Runs once per physics step, so the flag from the last step's OnTriggerStay2D is always there
+	void FixedUpdate () {
 		if (rotate) {
 			if (isPlayerIn && !isPlayerIn2) {
 				rotate.RotSpd = oriRotSpd * 2.0f;

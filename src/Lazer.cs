@@ -97,9 +97,12 @@ public class Lazer : MonoBehaviour
 				if (lazerBodySprite) {
 					LazerBodyObj.GetComponent<SpriteRenderer> ().sprite = lazerBodySprite;
 				}
-				// Scaling by pixelsPerUnit over the sprite's pixel width makes it span the
+				// Scaling by pixelsPerUnit over the drawn sprite's pixel width makes it span the
 				// distance in world units, e.g. 64 px at 100 ppu over 5 units gives 7.8125.
-				LazerBodyObj.transform.localScale = new Vector3 (distance * (lazerBodySprite.pixelsPerUnit / lazerBodySprite.rect.width), 1.0f);
+				Sprite bodySprite = LazerBodyObj.GetComponent<SpriteRenderer> ().sprite;
+				if (bodySprite) {
+					LazerBodyObj.transform.localScale = new Vector3 (distance * (bodySprite.pixelsPerUnit / bodySprite.rect.width), 1.0f);
+				}
 			}
 			
 			if (LazerRootObj) {
@@ -119,7 +122,7 @@ public class Lazer : MonoBehaviour
 			transform.localScale=Vector3.one;
 			
 			if (LazerBodyObj) {
-				if (lazerBodySprite) {
+				if (lazerEndSprite) {
 					LazerBodyObj.GetComponent<SpriteRenderer> ().sprite = lazerEndSprite;
 				}
 				LazerBodyObj.transform.localScale = Vector3.one*((lazerSize*0.5f)+(sizeWide*animVal));

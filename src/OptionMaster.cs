@@ -69,6 +69,7 @@ public class OptionMaster : MonoBehaviour {
 			UpdateStyleChecker();
 			UpdateLrReversalChecker();
 			UpdateQuicknessChecker();
+			UpdateLanguageChecker();
 		}
 		HideSavePanel2();
 	}

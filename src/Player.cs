@@ -210,11 +210,15 @@ public class Player : MonoBehaviour {
 		RaycastHit2D hit = Physics2D.CircleCast(transform.position, 0.5f, Vector2.zero);
 		if(hit){
 			if(effectFireLinePrefab){
+				if(effectFireLine){
+					// 前の接触の炎は離れた時と同じく消す
+					Destroy(effectFireLine, 1.0f);
+				}
 				effectFireLine = Instantiate(effectFireLinePrefab,
 				                             (Vector3)hit.point,
 				                             Quaternion.FromToRotation(Vector3.forward, (Vector3)hit.normal)) as GameObject;
+				effectFireLine.SetActive(true);
 			}
-			effectFireLine.SetActive(true);
 
 			if(clushEffectPrefab){
 				Instantiate(clushEffectPrefab,

@@ -237,8 +237,13 @@ public class PlayerLazer : MonoBehaviour {
                     {
                         LazerBodyObj.GetComponent<SpriteRenderer>().sprite = lazerBodySprite;
                     }
-                    LazerBodyObj.transform.localScale =
-                        new Vector3(nowRayLength * (lazerBodySprite.pixelsPerUnit / lazerBodySprite.rect.width), 1);
+                    // 表示中のスプライトの幅で長さを合わせる
+                    Sprite bodySprite = LazerBodyObj.GetComponent<SpriteRenderer>().sprite;
+                    if (bodySprite)
+                    {
+                        LazerBodyObj.transform.localScale =
+                            new Vector3(nowRayLength * (bodySprite.pixelsPerUnit / bodySprite.rect.width), 1);
+                    }
 
                     if (LazerBodyCollider)
                     {
@@ -299,7 +304,7 @@ public class PlayerLazer : MonoBehaviour {
             if (LazerBodyObj)
             {
                 LazerBodyObj.SetActive(true);
-                if (lazerBodySprite)
+                if (lazerEndSprite)
                 {
                     LazerBodyObj.GetComponent<SpriteRenderer>().sprite = lazerEndSprite;
                 }

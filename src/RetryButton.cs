@@ -1,4 +1,6 @@
 using UnityEngine;
+using System.Collections;
+using System.IO;
 
 /// <summary>
 /// リトライボタン処理
@@ -198,9 +200,23 @@ public class RetryButton : MonoBehaviour {
     /// </summary>
     public void Tweet()
     {
+        StartCoroutine(TweetRoutine());
+    }
+
+    /// <summary>
+    /// スクリーンショットが書き込まれてから共有
+    /// </summary>
+    IEnumerator TweetRoutine()
+    {
         string texturePath = "Screenshot.png";
 
+        // 古いファイルを消し、フレームの最後に書き込まれるのを待つ
+        File.Delete(Application.persistentDataPath + "/" + texturePath);
         Application.CaptureScreenshot(texturePath);
+        while (!File.Exists(Application.persistentDataPath + "/" + texturePath))
+        {
+            yield return null;
+        }
 
         SocialConnector.Share("MPRocket tweet test", null, Application.persistentDataPath + "/" + texturePath);
         Debug.Log(Application.persistentDataPath + "/" + texturePath);

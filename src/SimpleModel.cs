@@ -143,8 +143,8 @@ public class SimpleModel : MonoBehaviour
 				}
 		
 		
-				live2DModel.setParamFloat ("PARAM_ANGLE_X", dragMgr.getY () * 20, tmpWeight);
-				live2DModel.setParamFloat ("PARAM_ANGLE_Y", dragMgr.getX () * 30, tmpWeight);			
+				live2DModel.setParamFloat ("PARAM_ANGLE_X", dragMgr.getX () * 20, tmpWeight);
+				live2DModel.setParamFloat ("PARAM_ANGLE_Y", dragMgr.getY () * 30, tmpWeight);			
 				live2DModel.setParamFloat ("PARAM_ANGLE_Z", -dragMgr.getX () * 7, tmpWeight);
 		
 		if (chara == CHARA.SHIFCO) {

@@ -22,6 +22,6 @@ public class SpeedForce : MonoBehaviour {
 			r += magnitude * plusRadiusRate;
 		}
 		myCircleCollider.radius = r;
-		SoundManager.Instance.PlaySE (se);
+		SoundManager.Instance.PlaySECountinue (se);
 	}
 }

@@ -42,8 +42,8 @@ public class Spike : MonoBehaviour {
 		if (isReflect && other.tag == GameParam.TAG_SPEED_FORCE) {
 			Transform parent = other.transform.parent;
 			CircleCollider2D circle = other.GetComponent<CircleCollider2D> ();
-			LayerMask layerMask = (LayerMask)gameObject.layer;
-			RaycastHit2D hit = Physics2D.CircleCast (other.transform.position, circle.radius +1.0f, Vector2.zero);
+			LayerMask layerMask = 1 << gameObject.layer;
+			RaycastHit2D hit = Physics2D.CircleCast (other.transform.position, circle.radius +1.0f, Vector2.zero, Mathf.Infinity, layerMask);
 			if (hit ) {
 				Rigidbody2D p_rb2d = parent.GetComponent<Rigidbody2D> ();
 				p_rb2d.velocity *= speedForceBounce;

@@ -78,7 +78,7 @@ public class StageNameSetter : MonoBehaviour {
 				if (txt) {
 					txt.text = rank;
 					Color textColor = txt.color;
-					if (rankColors != null) {
+					if (rankColors != null && rankColors.Length > 0) {
 						if (rankColors.Length <= textColorIndex) {
 							textColorIndex = rankColors.Length - 1;
 						}

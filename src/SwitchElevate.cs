@@ -16,6 +16,7 @@ public class SwitchElevate : MonoBehaviour {
 	void Start () {
 		if (pos0 == null || pos1 == null) {
 			GameObject.Destroy(gameObject);
+			enabled = false;
 		}
 	}
 	

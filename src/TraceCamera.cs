@@ -130,13 +130,14 @@ public class TraceCamera : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Jumps straight to the full wide view. The frame counter still climbs afterwards, so
-	/// FixedUpdate reaches the same end state.
+	/// Jumps straight to the full wide view. The frame counter is set to full as well, so
+	/// FixedUpdate holds that view.
 	/// </summary>
 	public void ForeceSwitchWideView(){
 		if(backFrameObj != null){
 			transform.position = backFrameObj.transform.position;	
 			Camera.main.orthographicSize = cameraSizeWide;
+			wideViewFrame = wideViewFrameLength;
 		}
 		isWideView = true;
 	}

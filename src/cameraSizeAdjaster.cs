@@ -44,6 +44,7 @@ public class cameraSizeAdjaster : MonoBehaviour {
 	void Update () 
 	{
 		Rect r = mCam.rect;
+		heightPx = Screen.width * 50f/360f;
 		if(isBottomFiller){
 			r.yMax = heightPx / Screen.height;
 			DontDestroyOnLoad(gameObject);

@@ -18,11 +18,14 @@ public class ezPhysics : MonoBehaviour {
 	
 	public float pow = 1.0f;
 	    
+	// considerTransform のばねの基準 (開始時のローカル位置)
+	private Vector3 basePos;
 	
 	void Start () {
 		
 		if(considerTransform){
-			pos = transform.position;	
+			basePos = transform.localPosition;
+			pos = basePos;
 		}
 		
 		
@@ -33,9 +36,9 @@ public class ezPhysics : MonoBehaviour {
 		
 		//ばね定数をつかう場合と、トランスフォームの差分を使うかどうか
 		if(considerTransform){
-			// Follow mode: pos is pulled toward the object's world position. In the other mode it
-			// springs back to zero.
-			acc += k*Time.deltaTime*(transform.position - pos);
+			// Transform mode: pos is pulled back to the local position the object started at. In
+			// the other mode it springs back to zero.
+			acc += k*Time.deltaTime*(basePos - pos);
 			spd += acc;
 			spd -= dump*Time.deltaTime * spd;
 			pos += spd;

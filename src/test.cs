@@ -6,6 +6,8 @@ using System.Collections;
 
 public class test : MonoBehaviour {
 	
+	private bool isSpacePressed = false;
+
 	// Use this for initialization
 	void Start () {
 		StartCoroutine("DumpLog");
@@ -13,16 +15,17 @@ public class test : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-	
+		if(Input.GetKeyDown(KeyCode.Space)){
+			isSpacePressed = true;
+		}
 	}
 	
 	IEnumerator DumpLog(){
 		
 		bool tmp = true; 
 		while(tmp){
-			// Input is read only on the frame the coroutine wakes, so Space must be pressed on
-			// that exact frame to end the loop.
-			if(Input.GetKeyDown(KeyCode.Space)){
+			// Update notes a Space press on any frame; the loop ends when the coroutine next wakes.
+			if(isSpacePressed){
 				tmp = false; 
 			}
 			Debug.Log("Time = " + Time.frameCount + " dTime =" + Time.deltaTime);

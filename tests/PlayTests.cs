@@ -57,6 +57,8 @@ public class PlayTests : GameTest
 		Assert.Same(sound.speedSS, sound.mixer.current);
 		Engine.Step();
 		Assert.True(player.SpdForceObject.GetComponent<CircleCollider2D>().radius > 0.65f);
+		Engine.Step();
+		Assert.Single(sound.gameObject.GetComponents<AudioSource>(), s => s.isPlaying && s.clip == sound.SE[(int)SE.PlayerSpd]);
 
 		Body.velocity = new Vector2(0f, -50f);
 		Engine.Step();
@@ -81,6 +83,7 @@ public class PlayTests : GameTest
 		Engine.Run(0.3f);
 		Assert.True(Named("Coin") == null && GameParam.PlayerInfo.coin > 0);
 
+		The<Player>().SpdForceObject.layer = LayerMask.NameToLayer("Water");
 		The<Player>().transform.position = new Vector3(1f, 3f, 0f);
 		Body.velocity = new Vector2(20f, 0.1f);
 		The<Player>().transform.rotation = Quaternion.Euler(0f, 0f, -90f);
@@ -115,7 +118,11 @@ public class PlayTests : GameTest
 		Assert.NotNull(Named("ClushEffect(Clone)"));
 		Assert.True(Body.velocity.y > 1f, "the rejector pushes the rocket away");
 		Engine.Run(1.2f);
-		Assert.Equal(lines, FireLines());
+		Assert.Equal(0, FireLines());
+		player.effectFireLinePrefab = null;
+		player.transform.position = new Vector3(0f, -0.5f, 0f);
+		Engine.Run(0.1f);
+		Assert.NotNull(Named("ClushEffect(Clone)"));
 
 		Object.FindObjectOfType<Goal>().Retry();
 		Assert.Equal(2, GameParam.GetSaveData().deathNum);

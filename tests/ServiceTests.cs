@@ -118,10 +118,13 @@ public class ServiceTests : GameTest
 		File.Delete(path);
 		tweet.TweetImmidiate();
 		Assert.EndsWith(" | " + tweet.URL + " | " + path, Shares);
-		Add<RetryButton>("Retry").Tweet();
-		Assert.EndsWith(" |  | " + path, Shares);
 		Engine.Step();
-		Assert.True(File.Exists(path));
+		Add<RetryButton>("Retry").Tweet();
+		Assert.DoesNotContain(" |  | ", Shares);
+		Engine.Step();
+		Engine.Step();
+		Assert.EndsWith(" |  | " + path, Shares);
+		Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(path).Take(4));
 	}
 
 	[Fact]
@@ -185,12 +188,12 @@ public class ServiceTests : GameTest
 		Assert.True(model.drawCount >= 240 && model.updateCount == model.drawCount);
 		Assert.Equal(0f, model.getParamFloat("PARAM_ANGLE_Y"));
 
-		Engine.MouseDown(Screen.width * 0.75f, Screen.height * 0.75f);
+		Engine.MouseDown(Screen.width * 0.75f, Screen.height * 0.5f);
 		Engine.Run(1f);
-		Assert.Equal(15f, model.getParamFloat("PARAM_ANGLE_Y"), 2);
+		Assert.Equal((10f, 0f), (model.getParamFloat("PARAM_ANGLE_X"), model.getParamFloat("PARAM_ANGLE_Y")));
 		Assert.True(model.getParamFloat("PARAM_HAIR_FRONT") != 0f, "physics swings the hair after the head");
 		Engine.MouseUp();
 		Engine.Run(1f);
-		Assert.Equal(0f, model.getParamFloat("PARAM_ANGLE_Y"), 2);
+		Assert.Equal(0f, model.getParamFloat("PARAM_ANGLE_X"), 2);
 	}
 }

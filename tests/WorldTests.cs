@@ -85,6 +85,9 @@ public class WorldTests : GameTest
 		Assert.True(attachment.isLaunch);
 		Assert.True(target == null, "the beam breaks the breakable spike");
 		Assert.True(Vector3.Distance(new Vector3(11.5f, 0.5f, 0f), Named("EffectExp").transform.position) < 0.2f);
+		attachment.GetComponentInChildren<PlayerLazer>().lazerBodySprite = null;
+		Engine.Step();
+		Assert.Empty(Engine.Errors);
 		Engine.Run(0.5f);
 		Assert.False(attachment.isLaunch);
 
@@ -131,8 +134,8 @@ public class WorldTests : GameTest
 		});
 		Engine.Run(0.5f);
 		Assert.True(Body.velocity.y > 0f, "the field pulls toward its centre");
-		Assert.Equal(2f, rotator.RotSpd);
 		Assert.Equal(-20f + 5f * (Mathf.Sin(0.5f) + 1f), swing.transform.position.y, 1);
+		for (int i = 0; i < 6; i++) { Engine.Step(); Assert.Equal(2f, rotator.RotSpd); }
 
 		player.transform.position = new Vector3(20f, 0f, 0f);
 		Body.velocity = new Vector2(3f, 0f);
@@ -228,10 +231,12 @@ public class WorldTests : GameTest
 		Assert.Equal(5f * 100f / 64f, lazer.transform.Find("TamaLazerBody").localScale.x, 2);
 
 		Player rocket = player;
+		lazer.lazerBodySprite = null;
 		rocket.transform.position = new Vector3(-10f, 1.5f, 0f);
 		Engine.Run(0.1f);
 		Assert.False(rocket.gameObject.activeSelf);
 		Assert.Equal(1, GameParam.GetSaveData().deathNum);
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
@@ -262,17 +267,26 @@ public class WorldTests : GameTest
 		Engine.Run(1f);
 		Assert.Equal(15f, cam.orthographicSize, 2);
 		Assert.Equal(6f, trace.transform.position.y, 2);
+		trace.SwitchWideView();
+		Engine.Run(1f);
 		trace.ReculCameraSize(new Vector2(9f, 5f));
 		trace.ForeceSwitchWideView();
+		Engine.Step();
 		Assert.Equal(10f, cam.orthographicSize);
 
 		ezPhysics shake = cam.GetComponent<ezPhysics>();
+		ezPhysics placed = null;
+		Engine.Build(() => (placed = Scenes.Add<ezPhysics>("Placed", Scenes.Obj("Rig", null, 5f, 0f).transform, 1f, 0f)).considerTransform = true);
 		Add<AddShaker>("Shaker").shakePower = 3f;
+		Engine.Step();
+		Assert.Equal(new Vector3(6f, 0f, 0f), placed.transform.position);
+		placed.addShake();
 		float peak = 0f;
 		for (int i = 0; i < 120; i++) { Engine.Step(); peak = Mathf.Max(peak, shake.pos.magnitude); }
 		Assert.True(peak > 0.1f);
 		Engine.Run(15f);
 		Assert.True(shake.pos.magnitude < peak / 10f, "the shake settles");
+		Assert.True(Vector3.Distance(new Vector3(6f, 0f, 0f), placed.transform.position) < 0.1f, "it settles where it was placed");
 	}
 
 	[Fact]
