@@ -40,7 +40,7 @@ public class EnemyBase : MonoBehaviour
 				if (pos > -1)
 				{
 					if (enemyPrefab)
-						enemys [pos] = Instantiate (enemyPrefab, transform.position, Quaternion.identity) as GameObject;
+						enemys [pos] = Instantiate (enemyPrefab, transform.position, Quaternion.identity);
 					if (spawnEffectPrefab)
 						Instantiate (spawnEffectPrefab, transform.position, Quaternion.identity);
 

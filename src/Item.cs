@@ -44,7 +44,7 @@ public class Item : MonoBehaviour {
 			// refGameObject blocks a second attachment while the first exists; once Unity destroys
 			// it, the reference compares as null and a new one can spawn.
 			if(effectivePrefab!=null && refGameObject==null){	
-				GameObject generate=Instantiate(effectivePrefab, transform.position, Quaternion.identity) as GameObject;
+				GameObject generate=Instantiate(effectivePrefab, transform.position, Quaternion.identity);
 				refGameObject=generate;
 				ObjectSticker sticker=generate.GetComponent<ObjectSticker>();
 				if(sticker){

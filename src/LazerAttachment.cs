@@ -53,7 +53,7 @@ public class LazerAttachment : MonoBehaviour {
 		if(player && !player.gameObject.activeInHierarchy){
 			// 消えるときは破片を表示
 			if(DestroyPrefab){
-				GameObject obj=Instantiate(DestroyPrefab, transform.position, transform.rotation)as GameObject;
+				GameObject obj=Instantiate(DestroyPrefab, transform.position, transform.rotation);
 				obj.GetComponentInChildren<Rigidbody2D>().AddTorque(10.0f);
 			}
 			

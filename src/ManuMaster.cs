@@ -54,7 +54,7 @@ public class ManuMaster : MonoBehaviour {
 
 				if(isDebugAllOpenMode){
 					for(int i = 0; i < scenesInfoSO.sceneInfos.Length; i++){
-						GameObject newButton = Instantiate(stageButtonPanelPrefab) as GameObject;
+						GameObject newButton = Instantiate(stageButtonPanelPrefab);
 						newButton.transform.SetParent(stagePanelParentTrans);
 						newButton.transform.localRotation = Quaternion.identity;
 						newButton.transform.localScale = Vector3.one;
@@ -74,7 +74,7 @@ public class ManuMaster : MonoBehaviour {
 					}
 				} else {
 					for(int i = 0; i <= openStageNum; i++){
-						GameObject newButton = Instantiate(stageButtonPanelPrefab) as GameObject;
+						GameObject newButton = Instantiate(stageButtonPanelPrefab);
 						newButton.transform.SetParent(stagePanelParentTrans);
 						newButton.transform.localRotation = Quaternion.identity;
 						newButton.transform.localScale = Vector3.one;
@@ -95,7 +95,7 @@ public class ManuMaster : MonoBehaviour {
 				}
 			} else {
 				for(int i = 0; i < stageNum; i++){
-					GameObject newButton = Instantiate(stageButtonPanelPrefab) as GameObject;
+					GameObject newButton = Instantiate(stageButtonPanelPrefab);
 					newButton.transform.SetParent(stagePanelParentTrans);
 					newButton.transform.localRotation = Quaternion.identity;
 					newButton.transform.localScale = Vector3.one;

@@ -74,7 +74,7 @@ public class Player : MonoBehaviour {
 					SpdForceObject.SetActive(true);
 
 					if(SpdForceTrail){
-						spdForceTrailinstance = Instantiate(SpdForceTrail, transform.position, transform.rotation) as GameObject;
+						spdForceTrailinstance = Instantiate(SpdForceTrail, transform.position, transform.rotation);
 						spdForceTrailinstance.transform.SetParent(transform);
 					}
 
@@ -129,7 +129,7 @@ public class Player : MonoBehaviour {
 
 	public void DestroyRocket(){
 		if(DeadEffectPrefab != null){
-			GameObject deadObject = (GameObject)Instantiate(DeadEffectPrefab, this.transform.position, this.transform.rotation);
+			GameObject deadObject = Instantiate(DeadEffectPrefab, this.transform.position, this.transform.rotation);
 
 			Rigidbody2D[] frags = deadObject.GetComponentsInChildren<Rigidbody2D>();
 			foreach(Rigidbody2D frag in frags){
@@ -215,14 +215,14 @@ public class Player : MonoBehaviour {
 					Destroy(effectFireLine, 1.0f);
 				}
 				effectFireLine = Instantiate(effectFireLinePrefab,
-				                             (Vector3)hit.point,
-				                             Quaternion.FromToRotation(Vector3.forward, (Vector3)hit.normal)) as GameObject;
+				                             hit.point,
+				                             Quaternion.FromToRotation(Vector3.forward, hit.normal));
 				effectFireLine.SetActive(true);
 			}
 
 			if(clushEffectPrefab){
 				Instantiate(clushEffectPrefab,
-				            (Vector3)hit.point,
+				            hit.point,
 				            Quaternion.identity);
 			}
 		}

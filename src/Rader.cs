@@ -91,8 +91,7 @@ public class Rader : MonoBehaviour {
 
             Vector2 toVec = new Vector2(1,1); // 右上方向
 
-            Quaternion hoge = Quaternion.FromToRotation(toVec, fromVec);
-            transform.rotation = hoge;
+            transform.rotation = Quaternion.FromToRotation(toVec, fromVec);
         }
 
         // プレイヤーが出ていない、または目標地点に近づきすぎた状態では落としていく

@@ -37,7 +37,7 @@ public class SoundManager : MonoBehaviour {
 				{
 					GameObject obj = Resources.Load<GameObject>("SoundManager");
 					if (obj != null) {
-						GameObject go = Instantiate (obj) as GameObject;
+						GameObject go = Instantiate (obj);
 						instance = go.GetComponent<SoundManager> ();
 					}
 				}
@@ -116,7 +116,6 @@ public class SoundManager : MonoBehaviour {
 	public void PlaySE(int index){
 		if (0 > index || SE.Length <= index) {return;}
 		AudioSource last = null;
-		bool findFlag = false;
 		foreach (AudioSource item in SEsources) {
 			if( item.isPlaying && item.clip == SE[index] ){
 				if (last == null) {
@@ -143,7 +142,6 @@ public class SoundManager : MonoBehaviour {
 	}
 	public void PlaySECountinue(int index){
 		if (0 > index || SE.Length <= index) {return;}
-		AudioSource last = null;
 		bool findFlag = false;
 		foreach (AudioSource item in SEsources) {
 			if( item.isPlaying && item.clip == SE[index] ){

@@ -99,7 +99,7 @@ public class StageButton : MonoBehaviour {
 		if (anim) {
 			anim.StartPlayback ();
 		}
-		Invoke ("AnimationStart", (float)num * 0.15f);
+		Invoke ("AnimationStart", num * 0.15f);
 	}
 
 	public void AnimationStartImidiate()

@@ -24,7 +24,7 @@ public class cameraSizeAdjaster : MonoBehaviour {
 		Rect r = mCam.rect;
 		
 		
-		heightPx = (float)height;
+		heightPx = height;
 		// For example, width 720 gives a strip 100 px tall, and at height 1280 that is 0.078 of
 		// the viewport.
 		heightPx = Screen.width * 50f/360f;

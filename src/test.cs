@@ -22,11 +22,11 @@ public class test : MonoBehaviour {
 	
 	IEnumerator DumpLog(){
 		
-		bool tmp = true; 
-		while(tmp){
+		bool isLogging = true; 
+		while(isLogging){
 			// Update notes a Space press on any frame; the loop ends when the coroutine next wakes.
 			if(isSpacePressed){
-				tmp = false; 
+				isLogging = false; 
 			}
 			Debug.Log("Time = " + Time.frameCount + " dTime =" + Time.deltaTime);
 			yield return new WaitForSeconds(3.0f);
