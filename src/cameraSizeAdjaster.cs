@@ -27,7 +27,7 @@ public class cameraSizeAdjaster : MonoBehaviour {
 		heightPx = height;
 		// For example, width 720 gives a strip 100 px tall, and at height 1280 that is 0.078 of
 		// the viewport.
-		heightPx = Screen.width * 50f/360f;
+		heightPx = Screen.width * (float)height / width;
 		if(isBottomFiller){
 			r.yMax = heightPx / Screen.height;
 			// The bottom filler camera persists across scene loads, while the main camera sits
@@ -44,7 +44,7 @@ public class cameraSizeAdjaster : MonoBehaviour {
 	void Update () 
 	{
 		Rect r = mCam.rect;
-		heightPx = Screen.width * 50f/360f;
+		heightPx = Screen.width * (float)height / width;
 		if(isBottomFiller){
 			r.yMax = heightPx / Screen.height;
 			DontDestroyOnLoad(gameObject);
