@@ -12,7 +12,7 @@ public class EffectTests : GameTest
 	}
 
 	[Fact]
-	public void J19_EffectsAndHelpersRunOnTheEngineClock()
+	public void EffectsAndHelpersRunOnTheEngineClock()
 	{
 		Engine.AddScene("Empty", () => { });
 		Application.LoadLevel("Empty");

@@ -8,7 +8,7 @@ public class MenuTests : GameTest
 	static StageButton[] Buttons() => Object.FindObjectsOfType<StageButton>().OrderBy(b => b.nextSceneName).ToArray();
 
 	[Fact]
-	public void J2_MenuShowsOpenStagesAndSwitchesPanels()
+	public void MenuShowsOpenStagesAndSwitchesPanels()
 	{
 		StartAt("Menu");
 		StageButton first = Assert.Single(Buttons());
@@ -42,7 +42,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J3_PreviewLoadsTheCaptureAndThePointerGrowsToThePickedButton()
+	public void PreviewLoadsTheCaptureAndThePointerGrowsToThePickedButton()
 	{
 		GameParam.GetSaveData().DebugSetStagesClear();
 		StartAt("Menu");
@@ -78,7 +78,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void J5_OptionsLandInTheSaveAndTheSoundManager()
+	public void OptionsLandInTheSaveAndTheSoundManager()
 	{
 		StartAt("Menu");
 		Click("ManuMaster", "SetUpOption");

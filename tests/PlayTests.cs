@@ -8,7 +8,7 @@ public class PlayTests : GameTest
 	static Rigidbody2D Body => GameObject.FindGameObjectWithTag("Player").GetComponent<Rigidbody2D>();
 
 	[Fact]
-	public void J7_HeldKeysAndGuiButtonsBoostTheRocketAndTheHudFollows()
+	public void HeldKeysAndGuiButtonsBoostTheRocketAndTheHudFollows()
 	{
 		StartAt("1");
 		Engine.Press(KeyCode.LeftArrow);
@@ -43,7 +43,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void J8_FastAlongTheNoseTheSpeedEffectsSwitchOnAndOff()
+	public void FastAlongTheNoseTheSpeedEffectsSwitchOnAndOff()
 	{
 		StartAt("1");
 		SoundManager sound = SoundManager.Instance;
@@ -67,7 +67,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void J8_TheSpeedForceBreaksBlocksCollectsCoinsAndSpikesReflect()
+	public void TheSpeedForceBreaksBlocksCollectsCoinsAndSpikesReflect()
 	{
 		StartAt("1");
 		SpeedForceBlock block = null;
@@ -92,7 +92,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void J9_ACrashAddsTimeAndDeathThenTheRocketRespawns()
+	public void ACrashAddsTimeAndDeathThenTheRocketRespawns()
 	{
 		StartAt("1");
 		Player player = The<Player>();
@@ -129,7 +129,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void J10_FlyingIntoTheGoalSavesTheClearAndShowsTheResult()
+	public void FlyingIntoTheGoalSavesTheClearAndShowsTheResult()
 	{
 		StartAt("1");
 		Engine.Press(KeyCode.LeftArrow);

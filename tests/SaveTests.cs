@@ -9,7 +9,7 @@ public class SaveTests : GameTest
 	string SavePath => Path.Combine(dataDir, "Save");
 
 	[Fact]
-	public void J1_SaveSetUpperStartsProgressThatSurvivesARestartAndCanBeRemoved()
+	public void SaveSetUpperStartsProgressThatSurvivesARestartAndCanBeRemoved()
 	{
 		Engine.AddScene("Menu", () => Add<SaveSetUpper>("SaveSetUpper").isTestSaveReadWrite = true);
 		Application.LoadLevel("Menu");

@@ -5,7 +5,7 @@ using Xunit;
 public class SceneTests : GameTest
 {
 	[Fact]
-	public void J4_ButtonsFadesAndEscapeChangeScenes()
+	public void ButtonsFadesAndEscapeChangeScenes()
 	{
 		StartAt("Menu");
 		Click("StageButton", "JumpNextScene");
@@ -58,7 +58,7 @@ public class SceneTests : GameTest
 	}
 
 	[Fact]
-	public void J6_OneSoundManagerPlaysOnFreeSourcesWithSquaredVolumes()
+	public void OneSoundManagerPlaysOnFreeSourcesWithSquaredVolumes()
 	{
 		StartAt("Menu");
 		SoundManager sound = SoundManager.Instance;
@@ -103,7 +103,7 @@ public class SceneTests : GameTest
 	}
 
 	[Fact]
-	public void J12_PauseMenuStopsTimeAndPlayComesBackAfterARealTimeDelay()
+	public void PauseMenuStopsTimeAndPlayComesBackAfterARealTimeDelay()
 	{
 		StartAt("1");
 		Click("IngameMenu", "ChangeToMenu");
@@ -133,7 +133,7 @@ public class SceneTests : GameTest
 	}
 
 	[Fact]
-	public void J13_TotalResultShowsTheTotalsInTurnAndHidesThem()
+	public void TotalResultShowsTheTotalsInTurnAndHidesThem()
 	{
 		Clear(10f, 15f, 20f);
 		GameParam.GetSaveData().deathNum = 4;

@@ -15,7 +15,7 @@ public class ServiceTests : GameTest
 	}
 
 	[Fact]
-	public void J11_ResultButtonsLeadToTheirScenesAndRetryWaitsForTheAd()
+	public void ResultButtonsLeadToTheirScenesAndRetryWaitsForTheAd()
 	{
 		StartAt("Menu");
 		Click("StageButton", "JumpNextScene");
@@ -76,7 +76,7 @@ public class ServiceTests : GameTest
 	string Shares => string.Join("\n", log.ToString().Split('\n').Where(l => l.StartsWith("Share: ")));
 
 	[Fact]
-	public void J20_TweetsWriteTheScreenshotThenShareTheComposedText()
+	public void TweetsWriteTheScreenshotThenShareTheComposedText()
 	{
 		StartAt("1");
 		SaveData save = GameParam.GetSaveData();
@@ -128,7 +128,7 @@ public class ServiceTests : GameTest
 	}
 
 	[Fact]
-	public void J21_ScreensAndClearEventsReachAnalytics()
+	public void ScreensAndClearEventsReachAnalytics()
 	{
 		StartAt("Menu");
 		Application.LoadLevel("2");
@@ -167,7 +167,7 @@ public class ServiceTests : GameTest
 	}
 
 	[Fact]
-	public void J23_TheModelBlinksBreathesAndTurnsTowardTheHeldMouse()
+	public void TheModelBlinksBreathesAndTurnsTowardTheHeldMouse()
 	{
 		StartAt("Menu");
 		SimpleModel simple = The<SimpleModel>();

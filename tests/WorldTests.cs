@@ -35,7 +35,7 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
-	public void J14_BombWaveAndLaserAttachment()
+	public void BombWaveAndLaserAttachment()
 	{
 		Stage();
 		Spike target = null, near = null;
@@ -97,7 +97,7 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
-	public void J15_FieldsPlatesAndElevators()
+	public void FieldsPlatesAndElevators()
 	{
 		Stage();
 		Body.isKinematic = false;
@@ -160,7 +160,7 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
-	public void J16_EnemiesChaseSpawnIntoFreeSlotsAndTheBossFollows()
+	public void EnemiesChaseSpawnIntoFreeSlotsAndTheBossFollows()
 	{
 		Stage();
 		Enemy enemy = null;
@@ -208,7 +208,7 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
-	public void J17_LaserStopsAtTheNearestHitAndDestroysTheRocket()
+	public void LaserStopsAtTheNearestHitAndDestroysTheRocket()
 	{
 		Stage();
 		Lazer lazer = null;
@@ -240,7 +240,7 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
-	public void J18_CameraFollowsWidensShakesAndTheHelpersTrack()
+	public void CameraFollowsWidensShakesAndTheHelpersTrack()
 	{
 		StartAt("1");
 		Camera cam = Camera.main;
@@ -290,7 +290,7 @@ public class WorldTests : GameTest
 	}
 
 	[Fact]
-	public void J22_EveryStageGetsAThumbnail()
+	public void EveryStageGetsAThumbnail()
 	{
 		string folder = Path.Combine(Application.dataPath, "Resources", "Capture");
 		StartAt("Menu");
